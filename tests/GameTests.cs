@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// Plays the game through its start, Player.Main, with typed commands, and reads the screens that "show" prints.
+public class GameTests {
+	const string NewGame = "tap 300 100", About = "tap 300 200", Exit = "tap 300 340", HiScores = "tap 10 60", Back = "tap 10 10",
+		Pause = "tap 10 10", Sound = "tap 10 10", Return = "tap 300 150", PauseExit = "tap 300 260",
+		LeftJet = "tap 10 400", RightJet = "tap 790 400", Bonus = "tap 10 200", Clock = "label 640 0 160 144 Time:";
+
+	static string[] Play(params string[] commands) {
+		Console.SetIn(new StringReader(string.Join("\n", commands)));
+		var output = new StringWriter();
+		Console.SetOut(output);
+		Player.Main();
+		return output.ToString().Split("\n\n");
+	}
+
+	static float DonutX(string screen) => float.Parse(Regex.Match(screen, @"\ndonut \((\S+),").Groups[1].Value);
+
+	[Fact]
+	public void NameFieldKeepsTheNameCutTo15AndAnEmptyNameReadsPlayer() {
+		var screens = Play("type Bartholomew Smithers", About, Back, "wait 0.1", "show", "type", About, Back, "wait 0.1", "show");
+		Assert.Contains("textfield 0 400 150 80 Bartholomew Smi\n", screens[0]);
+		Assert.Contains("textfield 0 400 150 80 Player\n", screens[1]);
+	}
+
+	[Fact]
+	public void MenuShowsTheHiScore() {
+		PlayerPrefs.SetInt("hiscore", 42);
+		Assert.Contains("HI-SCORE:42\n", Play("wait 0.1", "show")[0]);
+	}
+
+	[Fact]
+	public void MenuButtonsOpenTheGameAboutHiScoresAndExit() {
+		Assert.Contains(Clock + "0\n", Play(NewGame, "wait 0.1", "show")[0]);
+		var screens = Play(About, "wait 0.1", "show", Back, "wait 0.1", "show");
+		Assert.Contains("label 224 68 448 224 aboutT\n", screens[0]);
+		Assert.Contains("HI-SCORE:", screens[1]);
+		Assert.Contains("WAIT 3 SECONDS", Play(HiScores, "wait 0.1", "show")[0]);
+		Assert.Equal("", Play(Exit, "show")[0]);
+	}
+
+	[Fact]
+	public void MenuDonutsFallWithTheTiltAndLeaveBelowTheTankWhileTheLightTurns() {
+		var screen = Play("tilt 0 -1 0", "wait 5", "show")[0];
+		var heights = Regex.Matches(screen, @"donut\(Clone\) \(\S+, (\S+),").Select(m => float.Parse(m.Groups[1].Value)).ToList();
+		Assert.InRange(heights.Count, 10, 40);
+		Assert.Contains(heights, y => y < 0);
+		Assert.All(heights, y => Assert.True(y > -21));
+		Assert.DoesNotContain("light (0.00, 0.00, 0.00) (0.00, 0.00, 0.00)", screen);
+	}
+
+	[Fact]
+	public void GameClockCountsSecondsAndGravityFollowsTheTilt() {
+		var screens = Play(NewGame, "wait 3.1", "show", "tilt 1 0 0", "wait 0.6", "show");
+		Assert.Contains(Clock + "3\n", screens[0]);
+		Assert.Equal(-2, DonutX(screens[0]));
+		Assert.True(DonutX(screens[1]) > -2);
+	}
+
+	[Fact]
+	public void JetsBlastTheDonutsNearThemButNotTwiceWithinAThirdOfASecond() {
+		var once = Play(NewGame, "wait 1", LeftJet, "wait 0.02", "wait 1", "show")[0];
+		Assert.Equal(once, Play(NewGame, "wait 1", LeftJet, LeftJet, "wait 1", "show")[0]);
+		Assert.True(DonutX(once) > -2);
+		Assert.True(DonutX(Play(NewGame, "wait 1", RightJet, "wait 1", "show")[0]) < -2);
+	}
+
+	[Fact]
+	public void PauseStopsTheClockAndTheWorldUnderBlurWithReturnSoundAndExit() {
+		PlayerPrefs.SetInt("sound", 1);
+		var blur = () => GameObject.FindGameObjectWithTag("MainCamera").GetComponent<BlurEffect>().enabled;
+		var screens = Play(NewGame, "wait 1.1", Pause, "wait 2", "show", Sound, "wait 0.02", "show");
+		Assert.Contains(Clock + "1\n", screens[0]);
+		Assert.Contains("button 264 96 264 96 retur\n", screens[0]);
+		Assert.Contains("soundOff\n", screens[1]);
+		Assert.True(AudioListener.pause && Time.timeScale == 0 && blur());
+		Assert.Contains(Clock + "2\n", Play(NewGame, "wait 1.1", Pause, Return, "wait 1", "show")[0]);
+		Assert.False(blur());
+		Assert.Contains("HI-SCORE:", Play(NewGame, "wait 0.1", Pause, PauseExit, "wait 0.1", "show")[0]);
+	}
+
+	[Fact]
+	public void BonusButtonShowsOnceAndFreezesTheClockFor20Seconds() {
+		PlayerPrefs.SetInt("bonus", 2);
+		var screens = Play(NewGame, "wait 1.1", "show", Bonus, "wait 5.1", "show", "wait 16", "show");
+		Assert.Contains("button 0 185 132 53 BonusIcon\n", screens[0]);
+		Assert.Contains(Clock + "1\n", screens[1]);
+		Assert.Contains("Freeze Time:5\n", screens[1]);
+		Assert.Contains(Clock + "2\n", screens[2]);
+		Assert.DoesNotContain("BonusIcon", screens[1] + screens[2]);
+	}
+}
