@@ -58,6 +58,12 @@ public static class Player {
 			donut.GetComponent<Rigidbody>().drag = 3;
 			scene.Add(donut);
 		}
+		foreach (var side in new[] { -7, 7 }) {
+			var peg = Make("peg", side, 0.5f, typeof(Collider), typeof(peg));
+			peg.GetComponent<Collider>().radius = 4;
+			peg.GetComponent<Collider>().isTrigger = true;
+			scene.Add(peg);
+		}
 		return scene.ToArray();
 	}
 

@@ -9,7 +9,7 @@ using Xunit;
 public class GameTests {
 	const string NewGame = "tap 300 100", About = "tap 300 200", Exit = "tap 300 340", HiScores = "tap 10 60", Back = "tap 10 10",
 		Pause = "tap 10 10", Sound = "tap 10 10", Return = "tap 300 150", PauseExit = "tap 300 260",
-		LeftJet = "tap 10 400", RightJet = "tap 790 400", Bonus = "tap 10 200", Clock = "label 640 0 160 144 Time:";
+		LeftJet = "tap 10 400", RightJet = "tap 790 400", Bonus = "tap 10 200", Again = "tap 300 180", WinExit = "tap 300 300", Tweet = "tap 10 10", Clock = "label 640 0 160 144 Time:";
 
 	static string[] Play(params string[] commands) {
 		Console.SetIn(new StringReader(string.Join("\n", commands)));
@@ -18,6 +18,8 @@ public class GameTests {
 		Player.Main();
 		return output.ToString().Split("\n\n");
 	}
+
+	static readonly string[] Win = { NewGame, "tilt 1 0 0", "wait 1.5", "tilt 0 0 0", "wait 1", "show" };
 
 	static float DonutX(string screen) => float.Parse(Regex.Match(screen, @"\ndonut \((\S+),").Groups[1].Value);
 
@@ -93,5 +95,27 @@ public class GameTests {
 		Assert.Contains("Freeze Time:5\n", screens[1]);
 		Assert.Contains(Clock + "2\n", screens[2]);
 		Assert.DoesNotContain("BonusIcon", screens[1] + screens[2]);
+	}
+
+	[Fact]
+	public void DonutsOnThePegsWinAndOnlyALowerTimeBecomesTheHiScore() {
+		PlayerPrefs.SetInt("hiscore", 999);
+		var screens = Play([.. Win, Again, "wait 0.1", "show", "wait 2", .. Win[1..], WinExit, "wait 0.1", "show"]);
+		Assert.Contains("label 280 48 264 96 winn\nbutton 280 144 264 96 again\nbutton 280 259 264 96 exit\nbutton 0 0 132 48 twit\n", screens[0]);
+		Assert.Contains(Clock + "1\n", screens[0]);
+		Assert.Contains(Clock + "0\n", screens[1]);
+		Assert.DoesNotContain("winn", screens[1]);
+		Assert.Contains(Clock + "3\n", screens[2]);
+		Assert.Contains("HI-SCORE:1\n", screens[3]);
+	}
+
+	[Fact]
+	public void TweetOpensTheAddressWithTheTimeAndTheFirstThreeTweetsGrantABonus() {
+		PlayerPrefs.SetInt("numBonus", 0);
+		PlayerPrefs.SetInt("bonus", 0);
+		var screens = Play([.. Win, Tweet, Tweet, Tweet, Tweet, Again, "wait 0.1", "show"]);
+		Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=My+score+in+Water+Donuts+is+1.+How", screens[1]);
+		Assert.Equal(3, PlayerPrefs.GetInt("bonus"));
+		Assert.Contains("BonusIcon", screens[1]);
 	}
 }

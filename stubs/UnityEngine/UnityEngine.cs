@@ -81,7 +81,7 @@ namespace UnityEngine {
 				velocity += away * (explosionForce * (1 - distance / explosionRadius) * Time.deltaTime / distance);
 		}
 	}
-	public class Collider : Component { public float radius = 0.5f; }
+	public class Collider : Component { public float radius = 0.5f; public bool isTrigger; }
 	public static class Physics {
 		public static Vector3 gravity;
 		public static Collider[] OverlapSphere(Vector3 position, float radius) =>
@@ -174,6 +174,7 @@ namespace UnityEngine {
 		public static string typed;
 		public static bool quit;
 		internal static int level;
+		static readonly HashSet<(Collider, Collider)> inside = new HashSet<(Collider, Collider)>();
 
 		public static void Run(params Func<GameObject[]>[] levelBuilders) {
 			levels = levelBuilders;
@@ -184,6 +185,7 @@ namespace UnityEngine {
 		}
 		static void Load(int index) {
 			level = -1;
+			inside.Clear();
 			scene = levels[index]().ToList();
 		}
 		internal static List<T> Components<T>() => scene.SelectMany(g => g.components).OfType<T>().ToList();
@@ -199,6 +201,13 @@ namespace UnityEngine {
 				body.velocity = (body.velocity + Physics.gravity * dt) * (1 - body.drag * dt);
 				body.transform.position += body.velocity * dt;
 			}
+			var colliders = Components<Collider>();
+			foreach (var trigger in colliders.Where(c => c.isTrigger))
+				foreach (var other in colliders.Where(c => c.rigidbody)) {
+					bool within = (other.transform.position - trigger.transform.position).magnitude < trigger.radius;
+					if (within ? inside.Add((trigger, other)) : inside.Remove((trigger, other)))
+						foreach (var b in trigger.gameObject.components.OfType<MonoBehaviour>()) Call(b, within ? "OnTriggerEnter" : "OnTriggerExit", other);
+				}
 			drawn.Clear();
 			foreach (var b in behaviours) Call(b, "OnGUI");
 			tap = null;
