@@ -1,7 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +15,19 @@ public class GameTests {
 	const string NewGame = "tap 300 100", About = "tap 300 200", Exit = "tap 300 340", HiScores = "tap 10 60", Back = "tap 10 10",
 		Pause = "tap 10 10", Sound = "tap 10 10", Return = "tap 300 150", PauseExit = "tap 300 260",
 		LeftJet = "tap 10 400", RightJet = "tap 790 400", Bonus = "tap 10 200", Again = "tap 300 180", WinExit = "tap 300 300", Tweet = "tap 10 10", Clock = "label 640 0 160 144 Time:";
+
+	// The score server stand-in runs in this process on a free loopback port; the game reaches it through the proxy setting.
+	static GameTests() {
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		string[] arguments = { "--urls", "http://127.0.0.1:" + port, "--Logging:LogLevel:Default=Warning" };
+		new Thread(() => Assembly.Load("ScoreServer").EntryPoint.Invoke(null, [arguments])) { IsBackground = true }.Start();
+		HttpClient.DefaultProxy = new WebProxy(arguments[1]);
+		for (int tries = 0; tries < 100; tries++)
+			try { new TcpClient("127.0.0.1", port).Dispose(); break; } catch (SocketException) { Thread.Sleep(100); }
+	}
 
 	static string[] Play(params string[] commands) {
 		Console.SetIn(new StringReader(string.Join("\n", commands)));
@@ -117,5 +135,13 @@ public class GameTests {
 		Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=My+score+in+Water+Donuts+is+1.+How", screens[1]);
 		Assert.Equal(3, PlayerPrefs.GetInt("bonus"));
 		Assert.Contains("BonusIcon", screens[1]);
+	}
+
+	[Fact]
+	public void HiScoresWaitThenShowTheServersTableNumberedBestTimeFirst() {
+		var screens = Play(["type Zed", NewGame, "wait 2", .. Win[1..], Again, .. Win[1..], WinExit, HiScores, "wait 0.1", "show", "wait 3", "show"]);
+		Assert.Contains("WAIT 3 SECONDS", screens[2]);
+		Assert.Contains("label 320 20 320 25 1:", screens[3]);
+		Assert.InRange(screens[3].IndexOf(":Zed 1\n"), 0, screens[3].IndexOf(":Zed 3\n"));
 	}
 }
