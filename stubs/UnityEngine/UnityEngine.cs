@@ -179,7 +179,6 @@ namespace UnityEngine {
 		public static void Run(params Func<GameObject[]>[] levelBuilders) {
 			levels = levelBuilders;
 			quit = false;
-			Time.timeScale = 1;
 			Input.acceleration = default;
 			Load(0);
 		}
