@@ -143,5 +143,11 @@ public class GameTests {
 		Assert.Contains("WAIT 3 SECONDS", screens[2]);
 		Assert.Contains("label 320 20 320 25 1:", screens[3]);
 		Assert.InRange(screens[3].IndexOf(":Zed 1\n"), 0, screens[3].IndexOf(":Zed 3\n"));
+		var proxy = HttpClient.DefaultProxy;
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+		var failed = Play("wait 1.1", HiScores, "wait 3.1", "show")[0];
+		HttpClient.DefaultProxy = proxy;
+		Assert.Equal(2, Regex.Matches(failed, "Error\n").Count);
+		Assert.Contains("Zed 1", PlayerPrefs.GetString("hiscoretxt"));
 	}
 }

@@ -25,7 +25,7 @@ public class HiScores : MonoBehaviour {
 	void Update()
 	{
 		time -= Time.deltaTime;
-		if (time <= 0)
+		if (time <= 0 && connect.isDone)
 		{
 			Connect ();
 			time = 1000000;
@@ -75,7 +75,7 @@ public class HiScores : MonoBehaviour {
 	
 	void Connect()
 	{
-		if (connect.isDone) {
+		if (connect.isDone && connect.error == null) {
 			PlayerPrefs.SetString ("hiscoretxt", connect.text.ToString ());
 			Parse ();
 		}

@@ -81,7 +81,7 @@ public class menu : MonoBehaviour
 
 		time -= Time.deltaTime;
 
-		if (time <= 0)
+		if (time <= 0 && connect.isDone)
 				{
 					Connect();
 					time = 1000000;
@@ -90,7 +90,7 @@ public class menu : MonoBehaviour
 
 	void Connect()
 	{
-		if (connect.isDone) {
+		if (connect.isDone && connect.error == null) {
 			PlayerPrefs.SetString("hiscoretxt", connect.text.ToString());
 
 		}
