@@ -23,7 +23,7 @@ public class spawn : MonoBehaviour {
 	
 	private int score = 0;
 	private bool foobar = true;
-	bool fubar = false;
+	bool resultSent = false;
 	
 	private int t;	
 	
@@ -45,7 +45,7 @@ public class spawn : MonoBehaviour {
 	bool bonus = false;
 	int usedBonus;
 	
-	private int foo;
+	private int bonusSeconds;
 	// Use this for initialization
 	void Start () 
 	{
@@ -82,8 +82,8 @@ public class spawn : MonoBehaviour {
 			if (pause && !win) 
 			{
 				bonusTime += Time.deltaTime;
-				foo = (int)bonusTime;
-			if(foo >= 20) {
+				bonusSeconds = (int)bonusTime;
+			if(bonusSeconds >= 20) {
 				bonus = false;
 				bonusTime = 0;
 			}
@@ -91,9 +91,9 @@ public class spawn : MonoBehaviour {
 		}
 		
 
-		if (PlayerPrefs.GetInt("score") == maxScore && fubar == false) 
+		if (PlayerPrefs.GetInt("score") == maxScore && resultSent == false) 
 				{
-					fubar = true;
+					resultSent = true;
 					sendRezult();
 						if(!PlayerPrefs.HasKey("hiscore") || PlayerPrefs.GetInt("hiscore") > t)
 						{
@@ -225,7 +225,7 @@ public class spawn : MonoBehaviour {
 
 		if (bonus) 
 		{
-			GUI.Label(new Rect(Screen.width - Screen.width * 0.6f, 0, Screen.width * 0.3f, Screen.height * 0.3f), "Freeze Time:"+foo);
+			GUI.Label(new Rect(Screen.width - Screen.width * 0.6f, 0, Screen.width * 0.3f, Screen.height * 0.3f), "Freeze Time:"+bonusSeconds);
 		}
 	}
 }
