@@ -12,7 +12,7 @@ public class spawn : MonoBehaviour {
 	
 	private int maxScore = 10;
 	
-	private bool paused = true;
+	private bool running = true;
 	
 	float width = Screen.width * 0.33f;
 	float height = Screen.height * 0.2f;
@@ -150,12 +150,12 @@ public class spawn : MonoBehaviour {
 		GUI.skin.label.fontSize = GUI.skin.button.fontSize = GUI.skin.box.fontSize = GUI.skin.label.fontSize = 20;
 		if (!win) 
 		{
-			if (paused)
+			if (running)
 			{
 				if (GUI.Button(new Rect(0,0,width*0.2f,width*0.2f), pause)) 
 				{
 					Time.timeScale = 0;
-					paused = false;	
+					running = false;	
 					GameObject.FindGameObjectWithTag("MainCamera").GetComponent<BlurEffect>().enabled = true;
 				} 
 				if (PlayerPrefs.GetInt ("bonus") > 0 && usedBonus < 1 && bonus == false) {
@@ -166,11 +166,11 @@ public class spawn : MonoBehaviour {
 			}
 			}
 			
-			if (!paused) 
+			if (!running) 
 			{
 				if(GUI.Button(new Rect(width, height, width, height),retur)) 
 				{
-					paused = true;
+					running = true;
 					
 					GameObject.FindGameObjectWithTag("MainCamera").GetComponent<BlurEffect>().enabled = false;
 					Time.timeScale = 1;
