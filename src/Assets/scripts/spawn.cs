@@ -113,7 +113,7 @@ public class spawn : MonoBehaviour {
 			
 		}
 		
-		if (PlayerPrefs.GetInt ("score") == 10) {
+		if (PlayerPrefs.GetInt ("score") == maxScore) {
 			
 			win = true;
 			
