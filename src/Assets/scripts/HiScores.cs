@@ -76,7 +76,7 @@ public class HiScores : MonoBehaviour {
 	void Connect()
 	{
 		if (connect.isDone && connect.error == null) {
-			PlayerPrefs.SetString ("hiscoretxt", connect.text.ToString ());
+			PlayerPrefs.SetString ("hiscoretxt", connect.text);
 			Parse ();
 		}
 		else if (connect.error != null) {

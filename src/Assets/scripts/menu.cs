@@ -91,7 +91,7 @@ public class menu : MonoBehaviour
 	void Connect()
 	{
 		if (connect.isDone && connect.error == null) {
-			PlayerPrefs.SetString("hiscoretxt", connect.text.ToString());
+			PlayerPrefs.SetString("hiscoretxt", connect.text);
 
 		}
 		else if (connect.error != null) {

@@ -63,7 +63,7 @@ public class spawn : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		form.AddField("name", PlayerPrefs.GetString("playername"));
 		form.AddField("rezz", t);
-		WWW www = new WWW ("http://scores.example/setrezbubble.php", form);
+		new WWW ("http://scores.example/setrezbubble.php", form);
 	}
 
 	// Update is called once per frame
