@@ -8,7 +8,7 @@ public class HiScores : MonoBehaviour {
 	private string parsed;
 	public Texture2D back;
 	private int i;
-	private string[] mas = new string[30];
+	private string[] entries = new string[30];
 
 	private WWWForm form;
 	private WWW connect;
@@ -39,7 +39,7 @@ public class HiScores : MonoBehaviour {
 		string[] lines = scores.Split('!');
 		foreach (string line in lines) {
 			if (line.Trim() != string.Empty) {
-				mas[i] = line;
+				entries[i] = line;
 			}
 			
 			i++;
@@ -55,14 +55,14 @@ public class HiScores : MonoBehaviour {
 
 		for(int i = 0; i < 20; i++) {
 
-			if(mas[i] == null) {
+			if(entries[i] == null) {
 
 				GUI.skin.label.fontSize = GUI.skin.button.fontSize = GUI.skin.box.fontSize = GUI.skin.label.fontSize = fonts_size - 2;
 				GUI.Label(new Rect(width, 0, width, 200), "WAIT 3 SECONDS =) \n OR CONNECTION UNAIVAILABLE =(");
 
 			}
 			else {
-				GUI.Label(new Rect(width, height, width, fonts_size + 5), (i + 1)+ ":" + mas[i]); 
+				GUI.Label(new Rect(width, height, width, fonts_size + 5), (i + 1)+ ":" + entries[i]); 
 				height += fonts_size + 2;
 			}
 
